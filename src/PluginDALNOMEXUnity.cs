@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using Newtonsoft.Json;
+using Truck.Model.Configuration;
+
+namespace Truck.Unity.Configuration.Lib
+{
+    public class PluginDALNOMEXUnity
+    {
+        public static PluginDALNOMEXUnity instance = new PluginDALNOMEXUnity();
+        public PluginDALNOMEXData GetData(string productyType)
+        {
+            try
+            {
+                var pluginAssemblyLocation = this.GetType().Assembly.Location;
+                //获取插件dll的文件夹地址
+                var pluginParentFilesLocation = pluginAssemblyLocation.Substring(0, pluginAssemblyLocation.LastIndexOf('\\'));
+                var ipJsonStr = File.ReadAllText(pluginParentFilesLocation + "\\" + productyType + "_DALNOMEXConfig.json");
+                return JsonConvert.DeserializeObject<PluginDALNOMEXData>(ipJsonStr);
+            }
+            catch (Exception)
+            {
+
+                return null;
+            }
+        }
+    }
+}
