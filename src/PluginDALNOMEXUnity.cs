@@ -14,8 +14,8 @@ namespace Truck.Unity.Configuration.Lib
             {
                 var pluginAssemblyLocation = this.GetType().Assembly.Location;
                 //获取插件dll的文件夹地址
-                var pluginParentFilesLocation = pluginAssemblyLocation.Substring(0, pluginAssemblyLocation.LastIndexOf('\\'));
-                var ipJsonStr = File.ReadAllText(pluginParentFilesLocation + "\\" + productyType + "_DALNOMEXConfig.json");
+                var pluginParentFilesLocation = Path.GetDirectoryName(pluginAssemblyLocation);
+                var ipJsonStr = File.ReadAllText(Path.Combine(pluginParentFilesLocation, productyType + "_DALNOMEXConfig.json"));
                 return JsonConvert.DeserializeObject<PluginDALNOMEXData>(ipJsonStr);
             }
             catch (Exception)
