@@ -35,10 +35,7 @@ namespace Truck.Unity.Configuration.Data
 
         public void RemoveModifyDevice(DataModify data)
         {
-            lock (ModifyCacheData)
-            {
-                ModifyCacheData.RemoveAll(item => item.DataInfo.DeviceGuid == data.DataInfo.DeviceGuid);
-            }
+            ModifyCacheData.RemoveAll(item => item.DataInfo.DeviceGuid == data.DataInfo.DeviceGuid);
         }
     }
 }
