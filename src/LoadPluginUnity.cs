@@ -83,6 +83,7 @@ namespace Truck.Unity.Configuration.Lib
                                if (product.ProPlugin != null)
                                {
                                    PluginEvent pluginData = PluginEventManager.instance.CreateOrGetEvent(dataInfo, product.ProPlugin.ObjGuid);
+                                   product.ProPlugin.RemotePlugin.ConfigurationChanged -= pluginData.RemotePlugin_ConfigurationChanged;
                                    product.ProPlugin.RemotePlugin.ConfigurationChanged += pluginData.RemotePlugin_ConfigurationChanged;
                                }
                            }

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using Lib.AppLog;
 using Newtonsoft.Json;
 using Truck.Model.Configuration;
+using Truck.Unity;
 
 namespace Truck.Unity.Configuration.Lib
 {
@@ -18,9 +20,9 @@ namespace Truck.Unity.Configuration.Lib
                 var ipJsonStr = File.ReadAllText(Path.Combine(pluginParentFilesLocation, productyType + "_DALNOMEXConfig.json"));
                 return JsonConvert.DeserializeObject<PluginDALNOMEXData>(ipJsonStr);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Logger.Error(LogUnity.LogFile, "[PluginDALNOMEXUnity]read DALNOMEX config error", ex);
                 return null;
             }
         }

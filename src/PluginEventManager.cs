@@ -16,17 +16,19 @@ namespace Truck.Unity.Configuration.Lib
 
         public PluginEvent CreateOrGetEvent(CommonData dataInfo, string pluginGUID)
         {
-
-            var result = PluginEventList.FirstOrDefault(x => x.PluginGUID == pluginGUID);
-            if (result != null)
+            lock (PluginEventList)
             {
-                return result;
-            }
-            else
-            {
-                PluginEvent pluginEvent = new PluginEvent(dataInfo, pluginGUID);
-                PluginEventList.Add(pluginEvent);
-                return pluginEvent;
+                var result = PluginEventList.FirstOrDefault(x => x.PluginGUID == pluginGUID);
+                if (result != null)
+                {
+                    return result;
+                }
+                else
+                {
+                    PluginEvent pluginEvent = new PluginEvent(dataInfo, pluginGUID);
+                    PluginEventList.Add(pluginEvent);
+                    return pluginEvent;
+                }
             }
         }
     }

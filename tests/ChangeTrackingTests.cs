@@ -14,6 +14,7 @@ namespace Truck.Unity.Configuration.Lib.Tests
             TestSupport.InstallStub();
             var device = TestSupport.Device("tracked", "127.0.0.1", "DemoCam");
             var plugin = Assert.Single(TestSupport.Load(device));
+            Assert.Same(plugin, Assert.Single(TestSupport.Load(device)));
             var pluginEvent = PluginEventManager.instance.CreateOrGetEvent(device, plugin.ObjGuid);
             Assert.Same(pluginEvent, PluginEventManager.instance.CreateOrGetEvent(device, plugin.ObjGuid));
             Assert.NotSame(pluginEvent, PluginEventManager.instance.CreateOrGetEvent(device, "another"));

@@ -29,6 +29,7 @@ namespace Truck.Unity.Configuration.Lib.Tests
             Assert.Equal("10.1.1.5", data.IpAddress);
             Assert.Equal("10.1.1.254", data.Gateway);
             Assert.Null(PluginDALNOMEXUnity.instance.GetData("Nothing"));
+            Assert.Contains("Nothing_DALNOMEXConfig.json", File.ReadAllText(LogUnity.LogFile));
         }
     }
 }
