@@ -87,7 +87,7 @@ namespace Truck.Unity.Configuration.Lib
                                    product.ProPlugin.RemotePlugin.ConfigurationChanged += pluginData.RemotePlugin_ConfigurationChanged;
                                }
                            }
-                           Refrsh(dataInfo);
+                           Refresh(dataInfo);
                            return;
                        }
                        if (!string.IsNullOrEmpty(dataInfo.DeviceFtpInfo.IPAddress) && !string.IsNullOrEmpty(dataInfo.DeviceFtpInfo.FtpPort) && !string.IsNullOrEmpty(dataInfo.DeviceFtpInfo.FtpLogin) && !string.IsNullOrEmpty(dataInfo.DeviceFtpInfo.FtpPassword))
@@ -120,7 +120,7 @@ namespace Truck.Unity.Configuration.Lib
                        if (callPluginApiAction != null)
                            callPluginApiAction(null);
                    }
-                   Refrsh(dataInfo);
+                   Refresh(dataInfo);
                });
         }
         /// <summary>
@@ -142,7 +142,7 @@ namespace Truck.Unity.Configuration.Lib
         /// 刷新向导中对应设备的界面状态
         /// </summary>
         /// <param name="dataInfo">本机数据</param>
-        private void Refrsh(CommonData dataInfo)
+        private void Refresh(CommonData dataInfo)
         {
             try
             {
@@ -161,7 +161,7 @@ namespace Truck.Unity.Configuration.Lib
             }
             catch(Exception ex)
             {
-                Logger.Error(LogUnity.LogFile, "[LoadPluginUnity]Refrsh Wizard data error", ex);
+                Logger.Error(LogUnity.LogFile, "[LoadPluginUnity]Refresh Wizard data error", ex);
             }
             
         }
