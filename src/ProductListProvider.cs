@@ -12,8 +12,8 @@ namespace Truck.Unity.Configuration.Lib
         public IList<ProductDescriptor> GetProductsOfType(string productType)
         {
             var results = new List<ProductDescriptor>();
-            SyncListTruck<CommonData> getDatas =Data.DataCache.Instance.GetSelectAllCacheData();
-            foreach (CommonData data in getDatas)
+            SyncListTruck<CommonData> allData =Data.DataCache.Instance.GetSelectAllCacheData();
+            foreach (CommonData data in allData)
             {
                 if(data.SourceNicDto == null || string.IsNullOrEmpty(data.SourceNicDto.IpAddress))
                 {
@@ -22,8 +22,8 @@ namespace Truck.Unity.Configuration.Lib
 
                 if (data.Products.Any(item => item.ProductType.Equals(productType)))
                 {
-                    ProductDescriptor produtcd = new ProductDescriptor(data.HostName,System.Net.IPAddress.Parse(data.SourceNicDto.IpAddress));
-                    results.Add(produtcd);
+                    ProductDescriptor productDescriptor = new ProductDescriptor(data.HostName,System.Net.IPAddress.Parse(data.SourceNicDto.IpAddress));
+                    results.Add(productDescriptor);
                 }
                 
             }
