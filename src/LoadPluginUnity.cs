@@ -13,7 +13,7 @@ namespace Truck.Unity.Configuration.Lib
     public class LoadPluginUnity
     {
         public static LoadPluginUnity Instance = new LoadPluginUnity();
-        private readonly string _pluginPath = Path.Combine(System.Environment.CurrentDirectory, "Plugins");
+        private readonly string _pluginPath = Path.Combine(Environment.CurrentDirectory, "Plugins");
         public void Init()
         {
             try
@@ -37,9 +37,9 @@ namespace Truck.Unity.Configuration.Lib
         {
             try
             {
-                var pluginTypeInfoPath = System.IO.Path.Combine(_pluginPath, pluginTypeId, pluginTypeId + ".xml");
+                var pluginTypeInfoPath = Path.Combine(_pluginPath, pluginTypeId, pluginTypeId + ".xml");
                 var pluginInfo = Extension.ToObjectFromXmlPath<PluginCatalogEntry>(pluginTypeInfoPath);
-                pluginInfo.AssemblyPath = System.IO.Path.Combine(_pluginPath, pluginTypeId, pluginTypeId + ".dll");
+                pluginInfo.AssemblyPath = Path.Combine(_pluginPath, pluginTypeId, pluginTypeId + ".dll");
                 pluginInfo.Name = pluginTypeId;
                 return await PluginController.Instance.LoadPluginAsync(pluginInfo, deviceId);
             }

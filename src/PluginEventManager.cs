@@ -2,7 +2,6 @@ using System;
 using Lib.Base;
 using System.Linq;
 using Truck.Model.Configuration;
-using Truck.Unity.Configuration.Lib;
 
 namespace Truck.Unity.Configuration.Lib
 {
