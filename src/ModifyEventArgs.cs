@@ -11,13 +11,13 @@ namespace Truck.Unity.Configuration.Lib
         public object NewObject { get; set; }
 
 
-        //
-        // 摘要:
-        //     提供 Empty 值，代替事件没有事件数据的情况。
+        /// <summary>
+        /// 提供 Empty 值，代替事件没有事件数据的情况。
+        /// </summary>
         public static readonly EventArgs Empty = new EventArgs();
-        //
-        // 摘要:
-        //     初始化 Truck.Unity.Configuration.Lib.ModifyEventArgs 类的新实例。
+        /// <summary>
+        /// 初始化 Truck.Unity.Configuration.Lib.ModifyEventArgs 类的新实例。
+        /// </summary>
         public ModifyEventArgs() { }
         public ModifyEventArgs(bool isModify) {
             IsModify = isModify;
