@@ -3,7 +3,6 @@ using System.IO;
 using Lib.AppLog;
 using Newtonsoft.Json;
 using Truck.Model.Configuration;
-using Truck.Unity;
 
 namespace Truck.Unity.Configuration.Lib
 {
